@@ -1,0 +1,46 @@
+using FrameWork;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UmengBase
+{
+    private static UmengBase _instance;
+
+    /// <summary>
+    /// This always builds the Android version, so every platform uses the Java bridge.
+    /// </summary>
+    public static UmengBase GetInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new UmengAndroid();
+        }
+        return _instance;
+    }
+
+    /// <summary>
+    /// The base methods only log and act as no-ops for other platforms.
+    /// </summary>
+    public virtual void EventObject(string everntID, Dictionary<string, string> strMap)
+    {
+        GameDebug.Log("UmengBase EventObject---------------------------");
+    }
+    public virtual void StartLevel(string level)
+    {
+        GameDebug.Log("UmengBase StartLevel---------------------------");
+    }
+    public virtual void FailLevel(string level)
+    {
+        GameDebug.Log("UmengBase FailLevel---------------------------");
+    }
+
+    public virtual void FinishLevel(string level)
+    {
+        GameDebug.Log("UmengBase FinishLevel---------------------------");
+    }
+
+    public virtual void PropConsume(string productId, int number, double price)
+    {
+        GameDebug.Log("UmengBase PropConsume---------------------------");
+    }
+}
