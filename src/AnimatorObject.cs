@@ -32,6 +32,7 @@ public class AnimatorObject : MonoBehaviour
     {
         timeline.Play();
         isPlaying = true;
+        FrameWork.EventCenter.Dispatch("Event_NodeAnimator", key);
     }
 
     public void OnComplete(Action action)
@@ -53,6 +54,8 @@ public class AnimatorObject : MonoBehaviour
         if (isPlaying && timeline.state != PlayState.Playing)
         {
             isDone = true;
+            finishAnimator.Add(key);
+            FrameWork.EventCenter.Dispatch("Event_NodeAnimatorFinish", key);
             onComplete?.Invoke();
 
         }

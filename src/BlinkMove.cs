@@ -61,8 +61,7 @@ public class BlinkMove : MAction {
     /// </summary>
     public void BlinkToUI() {
         ActionOwner.UnloadView();
-        // The event carries the float 1f; MoveToPlayerCamera dispatches the same event with the
-        // int 1.
+        // The event carries the float 1f, as MoveToPlayerCamera's does.
         EventCenter.Dispatch("Event_UIShowGirl", 1f);
     }
 }

@@ -47,10 +47,9 @@ public class Clock {
         if (clockList.ContainsKey(id)) {
             return clockList[id];
         }
-        // A clock made here is cached but no database row is inserted. Because it is now in
-        // clockList, the instance Add() on it returns without inserting.
+        // A clock made here is cached and stored in the database at once, so Write() updates its row.
         Clock clock = new Clock(new PlayerTimeData() { timeID = id, time = TimerMgr.Instance.GetNow() });
-        clockList.Add(id, clock);
+        clock.Add();
         return clock;
     }
 

@@ -29,7 +29,7 @@ public class MoveToPlayerCamera : MAction {
             }).onComplete = delegate () {
                 // 到达目标点，UI小人闪现
                 // 脸部3D模型出现
-                EventCenter.Dispatch("Event_UIShowGirl",1);
+                EventCenter.Dispatch("Event_UIShowGirl",1f);
                 ActionOwner.UnloadView();
             };
         };

@@ -94,6 +94,7 @@ public class SetUI : UIViewBase
             rotateValue.text = (rotate.value * 5).ToString("F0");
         }
         shake.Refresh();
+        quality.Refresh();
     }
 
     public void GoToMainPage()

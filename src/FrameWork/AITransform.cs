@@ -124,8 +124,8 @@ namespace FrameWork
         }
 
         /// <summary>
-        /// Turns the agent off before teleporting, because moving the transform of an enabled
-        /// NavMeshAgent can be overridden by the agent.
+        /// Turns the agent off before teleporting to the spawn point farthest from the player,
+        /// because moving the transform of an enabled NavMeshAgent can be overridden by the agent.
         /// </summary>
         public void BlinkFaraway()
         {
@@ -136,7 +136,7 @@ namespace FrameWork
             }
 
             parent.AiCtrl.MoveCtrl.DisableNavMesh();
-            transform.position = parent.AiInfo.createPoint;
+            transform.position = GetFarthestPointFromPlayer();
             transform.eulerAngles = parent.AiInfo.createRotation;
             parent.AiCtrl.Reset();
         }

@@ -149,7 +149,7 @@ namespace FrameWork
         }
 
         /// <summary>
-        /// Disposes this chapter's bundle managers, then clears the entries of every chapter before
+        /// Disposes this chapter's bundle managers and removes that chapter's entries before
         /// unloading unused assets.
         /// </summary>
         public void DisposeALL(string chapterName)
@@ -160,7 +160,7 @@ namespace FrameWork
                 {
                     mabManager.DisposeAll();
                 }
-                DicAllChapter.Clear();
+                DicAllChapter.Remove(chapterName);
                 Resources.UnloadUnusedAssets(); //释放资源 
                 System.GC.Collect();    //释放内存垃圾 系统内存
             }

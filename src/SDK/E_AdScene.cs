@@ -10,6 +10,7 @@ namespace SDK
         AD_Texiao = 1,
         AD_Banner = 2,
         AD_insert = 3,
-        AD_Video = 4
+        AD_Video = 4,
+        TV = 5
     }
 }

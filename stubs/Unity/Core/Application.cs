@@ -1,0 +1,53 @@
+// Stand-in for the Unity engine (UnityEngine): Application, Debug, PlayerPrefs (in memory) and Handheld.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string persistentDataPath
+        {
+            get { var p = dataPath + "/PersistentData"; Directory.CreateDirectory(p); return p; }
+        }
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool isPlaying => true;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.Out.WriteLine(message?.ToString() ?? "Null");
+        public static void LogWarning(object message) => Console.Out.WriteLine("[Warning] " + (message?.ToString() ?? "Null"));
+        public static void LogError(object message) => Console.Out.WriteLine("[Error] " + (message?.ToString() ?? "Null"));
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static void SetString(string key, string value) => values[key] = value;
+        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteKey(string key) => values.Remove(key);
+        public static void DeleteAll() => values.Clear();
+        public static void Save() { }
+    }
+
+    public static class Handheld
+    {
+        // Stand-in only: how many times Vibrate was called since the last EngineLoop.Reset.
+        public static int VibrateCount;
+        public static void Vibrate()
+        {
+            VibrateCount++;
+            Debug.Log("Handheld.Vibrate");
+        }
+    }
+}

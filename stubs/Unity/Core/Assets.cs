@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine (UnityEngine): ScriptableObject and TextAsset.
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            return so;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; data = Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] bytes)
+        {
+            data = bytes;
+            text = new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF');
+        }
+        public string text { get; }
+        public byte[] bytes => data;
+        public override string ToString() => text;
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine (UnityEngine.UI): Graphic, Text, Image, Selectable, Button, Toggle, Slider.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        float fill = 1f;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    }
+
+    public class Selectable : Behaviour
+    {
+        public Graphic targetGraphic;
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+        public void SetIsOnWithoutNotify(bool value) { on = value; }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        float min, max = 1f, val;
+        bool whole;
+
+        public float minValue { get => min; set { min = value; Set(val); } }
+        public float maxValue { get => max; set { max = value; Set(val); } }
+        public bool wholeNumbers { get => whole; set { whole = value; Set(val); } }
+        public float value { get => val; set => Set(value); }
+
+        void Set(float v)
+        {
+            v = Mathf.Clamp(v, min, max);
+            if (whole) v = Mathf.Round(v);
+            if (v == val) return;
+            val = v;
+            onValueChanged.Invoke(v);
+        }
+    }
+}
