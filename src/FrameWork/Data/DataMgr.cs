@@ -117,8 +117,10 @@ namespace FrameWork.Data
 
         public void Insert(T row)
         {
+            // 先读出缓存再插入，否则缓存为空时新行会被读入一次又加入一次
+            List<T> cached = Rows;
             connection.Insert(row);
-            Rows.Add(row);
+            cached.Add(row);
         }
 
         /// <summary>
