@@ -51,6 +51,14 @@ namespace UnityEngine.AI
             return true;
         }
 
+        // Leaving the navmesh (disabled or deactivated) drops the path and the stop, as Unity's agent does.
+        private void OnDisable()
+        {
+            stopped = false;
+            hasPath = false;
+            velocity = Vector3.zero;
+        }
+
         private void Update()
         {
             if (stopped || !hasPath) { velocity = Vector3.zero; return; }
