@@ -217,6 +217,11 @@ namespace FrameWork.Battle
             propsList.Add(model);
             Singleton<ResMgr>.Instance.PreloadPrefab<PropsView>("PropsItem/" + data.name, (prefab, args) =>
             {
+                // 加载完成前已离开这场战斗
+                if (parent == null)
+                {
+                    return;
+                }
                 PropsView view = UnityEngine.Object.Instantiate(prefab, parent);
                 view.transform.position = data.pos.ToPostion();
                 view.model = model;
