@@ -46,6 +46,7 @@ public static class GameAssets
         tvProp.tvOpenMat = new Material(shader) { name = "TVOpen" };
         Resources.Register("PropsItem/TV", tv);
         RegisterProp(PropsName.Closet, typeof(HidePropView));
+        RegisterProp(PropsName.Door, typeof(PropsView));
         RegisterProp(PropsName.YaoPing02, typeof(PropsView));
 
         AnimationClip[] clips =

@@ -186,7 +186,7 @@ public class AITests
 
         if (tree == "Investigate")
         {
-            EventCenter.Dispatch("Event_PropsEvent", "TVOn", Props(1));
+            EventCenter.Dispatch("Event_PropsEvent", "DoorOpen", Props(3));
         }
         else
         {
@@ -199,6 +199,23 @@ public class AITests
         Assert.Equal(state, Ghost.AiCtrl.BehavCtrl.CurrentState);
         Near(x, z, Ghost.view.transform.position, range);
         Assert.Equal(tree == "Chase", Player.player.role.isDead);
+    }
+
+    [Fact]
+    public void GhostPausedByPatrolWalksAgainAfterATreeSwitch()
+    {
+        GameHost.Start(100102);
+        NavMeshAgent agent = Ghost.view.GetComponent<NavMeshAgent>();
+        for (int i = 0; i < 300 && !agent.isStopped; i++)
+        {
+            EngineLoop.Frame();
+        }
+        Assert.True(agent.isStopped);
+
+        Ghost.DoAction(5, "Chase", null);
+        EngineLoop.Run(10);
+
+        Assert.True(Player.player.role.isDead);
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public class BattleTests
         GameHost.Start(100102);
         List<string> seen = Results();
 
-        Prop(1).isTriggered = true;
+        Prop(3).view.Interactive();
         EngineLoop.Run(0.1f);
         Assert.Equal(new[] { "True 0 TriggerProps", "node 0>1" }, seen);
         Assert.Equal(1, Battle.CurrentNode.ID);
@@ -97,7 +97,7 @@ public class BattleTests
 
         Player.player.role.Die();
         EngineLoop.Run(0.1f);
-        Prop(1).isTriggered = true;
+        Prop(3).view.Interactive();
         EngineLoop.Run(0.5f);
 
         Assert.Equal(new[] { "False 0 PlayerDead" }, seen);

@@ -103,13 +103,14 @@ namespace FrameWork
 
         /// <summary>
         /// Enables the agent first, because isOnNavMesh and SetDestination need an enabled agent;
-        /// off the navmesh the request is dropped silently.
+        /// off the navmesh the request is dropped silently, and a paused agent walks again.
         /// </summary>
         public void MoveTo(Vector3 position)
         {
             navMeshAgent.enabled = true;
             if (navMeshAgent.isOnNavMesh)
             {
+                navMeshAgent.isStopped = false;
                 navMeshAgent.ResetPath();
                 navMeshAgent.SetDestination(position);
             }
@@ -125,6 +126,7 @@ namespace FrameWork
             {
                 navMeshAgent.speed = newSpeed;
                 navMeshAgent.stoppingDistance = stopDis;
+                navMeshAgent.isStopped = false;
                 navMeshAgent.ResetPath();
                 navMeshAgent.SetDestination(position);
             }
