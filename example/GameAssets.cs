@@ -24,6 +24,7 @@ public static class GameAssets
             Type script = name == WinName.SetUI ? typeof(SetUI)
                 : name == WinName.ServiceUI ? typeof(ServiceUI)
                 : name == WinName.VictoryUI ? typeof(VictoryUI)
+                : name == WinName.CDKEYPanel ? typeof(CDKEYPanel)
                 : typeof(UIViewBase);
             Resources.Register("UI/" + name, Prefabs.Blank(name.ToString(), script));
         }
@@ -33,7 +34,8 @@ public static class GameAssets
         setUI.rotate.maxValue = 4;
         Resources.Register("Audio/WhiteEffect", new AudioClip("WhiteEffect"));
 
-        GameObject role = Prefabs.Blank("Player", typeof(Role));
+        GameObject role = Prefabs.Blank("Player", typeof(Role), typeof(Collider));
+        role.tag = "Player";
         role.GetComponent<Role>().roleCamera.gameObject.AddComponent<PostProcessLayer>();
         Resources.Register("Role/Player", role);
 

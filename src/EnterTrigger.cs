@@ -1,4 +1,5 @@
 using UnityEngine;
+using FrameWork;
 
 public class EnterTrigger : MonoBehaviour
 {
@@ -17,6 +18,7 @@ public class EnterTrigger : MonoBehaviour
         if(other.tag == "Player")
         {
             isIn = true;
+            Player.player.role.room = GetComponentInParent<Room>();
         }
 
     }
@@ -28,6 +30,7 @@ public class EnterTrigger : MonoBehaviour
         if(other.tag == "Player")
         {
             isIn = false;
+            Player.player.role.room = null;
         }
 
     }

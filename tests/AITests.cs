@@ -182,7 +182,14 @@ public class AITests
         new GameObject("Door").AddComponent<PropsGameObj.DoorProp>().transform.SetParent(room.transform);
         room.doors = room.GetComponentsInChildren<PropsGameObj.DoorProp>();
         room.doors[0].transform.position = new Vector3(4, 0, 2);
-        Player.player.role.room = room;
+        GameObject trigger = new GameObject("Trigger");
+        trigger.transform.SetParent(room.transform);
+        trigger.AddComponent<EnterTrigger>();
+        Collider player = Player.player.role.GetComponent<Collider>();
+        trigger.SendMessage("OnTriggerEnter", new GameObject("Ball").AddComponent<Collider>());
+        Assert.Null(Player.player.role.room);
+        trigger.SendMessage("OnTriggerEnter", player);
+        Assert.Same(room, Player.player.role.room);
 
         if (tree == "Investigate")
         {
@@ -199,6 +206,8 @@ public class AITests
         Assert.Equal(state, Ghost.AiCtrl.BehavCtrl.CurrentState);
         Near(x, z, Ghost.view.transform.position, range);
         Assert.Equal(tree == "Chase", Player.player.role.isDead);
+        trigger.SendMessage("OnTriggerExit", player);
+        Assert.Null(Player.player.role.room);
     }
 
     [Fact]
@@ -223,12 +232,15 @@ public class AITests
     {
         GameHost.Start(100102);
         HidePropView closet = (HidePropView)Props(2).view;
-        Player.player.role.HidePropView = closet;
+        closet.Interactive();
+        Assert.Same(closet, Player.player.role.HidePropView);
+        Assert.False(closet.isOpen);
 
         Ghost.DoAction(5, "CatchHidden", null);
         EngineLoop.Run(10);
 
         Assert.True(closet.isOpen);
+        Assert.Null(Player.player.role.HidePropView);
         Assert.True(Player.player.role.isDead);
         Near(-3, 2, Ghost.view.transform.position);
     }

@@ -83,23 +83,25 @@ public class CoreTests
     [Fact]
     public void AssetsComeFromTheTableThroughResourcesOrADownloadedBundle()
     {
-        StartWithRows(new ResourceData { assetName = "Door", abPath = "Props/Door", abName = "props", chapter = "Chapter1" },
+        StartWithRows(new ResourceData { assetName = "Door", abPath = "PropsItem/Door", abName = "props", chapter = "Chapter1" },
             new ResourceData { assetName = "Gone", abPath = "Props/Gone", abName = "gone", chapter = "Chapter1" });
-        Bundle("Props/Door", "Door");
+        Resources.Register("AI/LadyGhost", null);
+        Resources.Register("AI/LittleGirl", null);
+        Bundle("AI/LadyGhost", "LadyGhost");
+        Bundle("AI/LittleGirl", "LittleGirl");
         Dictionary<string, Object> got = new Dictionary<string, Object>();
-        foreach (string name in new[] { "LadyGhost", "Door", "Gone" })
-        {
-            ResMgr.Instance.LoadAsset(name, new object[] { name }, (o, a) => got[(string)a[0]] = o);
-        }
+        Action<string[]> load = names => Array.ForEach(names, name => ResMgr.Instance.LoadAsset(name.TrimEnd('2'), new object[] { name }, (o, a) => got[(string)a[0]] = o));
+        load(new[] { "Door", "MGirl", "Gone" });
         string log = Log(() => EngineLoop.Run(0.5f));
 
-        Assert.Same(Resources.Load("AI/LadyGhost"), got["LadyGhost"]);
-        Assert.Equal("Door", got["Door"].name);
+        Assert.Same(Resources.Load("PropsItem/Door"), got["Door"]);
+        Assert.Equal("LittleGirl", got["MGirl"].name);
         Assert.False(got.ContainsKey("Gone"));
         Assert.Contains("[Error] 找不到ab包：Chapter1/Props/Gone", log);
-        Object again = null;
-        ResMgr.Instance.LoadAsset("Door", null, (o, a) => again = o);
-        Assert.Same(got["Door"], again);
+        load(new[] { "MGirl2", "LadyGhost2" });
+        EngineLoop.Run(0.5f);
+        Assert.Same(got["MGirl"], got["MGirl2"]);
+        Assert.Equal("LadyGhost", got["LadyGhost2"].name);
     }
 
     [Fact]
@@ -151,7 +153,10 @@ public class CoreTests
         GameHost.Start();
         Clock level = Clock.Get("Level");
         DateTime made = level.recordTime;
+        level.Clear();
+        level = Clock.Get("Level");
         level.Write();
+        Clock.Get("Gone").Clear();
         Clock.Get("PlayTime");
         DataMgr.Instance.GetSqlService<PlayerTimeData>().Update(t => t.timeID == "PlayTime", "time", DateTime.Now.AddMinutes(-62));
         AnalyticsManager.Instance.PlayerDieCount = 3;
@@ -159,6 +164,8 @@ public class CoreTests
         GameHost.Start(keepData: true);
         DateTime restored = Clock.Get("Level").recordTime;
         Assert.True(made < restored && restored <= level.recordTime);
+        Assert.NotEqual(default(DateTime), Clock.Get("Gone").recordTime);
+        Assert.Equal(3, DataMgr.Instance.GetSqlService<PlayerTimeData>().WhereList(null).Count);
         GameObject hud = Object.Instantiate(Prefabs.Blank("Hud", typeof(GetPlayTimeText), typeof(GetDeadCountText)));
         Assert.StartsWith("1:02:", hud.GetComponent<GetPlayTimeText>()._text.text);
         Assert.Equal("3次", hud.GetComponent<GetDeadCountText>()._text.text);

@@ -63,6 +63,19 @@ public class UITests
     }
 
     [Fact]
+    public void CdkPanelSendsTheTypedCodeToThePlatform()
+    {
+        GameHost.Start(100102);
+        OpenSettings().cdkBtn.onClick.Invoke();
+        EngineLoop.Run(0.1f);
+        CDKEYPanel cdk = (CDKEYPanel)UI.Get(WinName.CDKEYPanel);
+        cdk.input.text = "ABC123";
+        cdk.confirmBtn.onClick.Invoke();
+        Assert.Contains("GetRedeemCode ABC123", CommonClass.Calls);
+        Assert.False(cdk.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void SettingsAreSavedAndRestoredOnTheNextRun()
     {
         GameHost.Start(100102);

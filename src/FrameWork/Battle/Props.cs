@@ -123,7 +123,7 @@ namespace FrameWork
     }
 
     /// <summary>
-    /// 可躲藏的柜子：交互时打开
+    /// 可躲藏的柜子：玩家交互时躲进去；有人躲在里面时交互则打开柜门
     /// </summary>
     public class HidePropView : PropsView
     {
@@ -133,7 +133,8 @@ namespace FrameWork
         public override void Interactive()
         {
             base.Interactive();
-            isOpen = true;
+            isOpen = Player.player.role.HidePropView == this;
+            Player.player.role.HidePropView = isOpen ? null : this;
         }
     }
 

@@ -115,12 +115,13 @@ namespace FrameWork.Data
             return predicate == null ? new List<T>(Rows) : Rows.FindAll(row => predicate(row));
         }
 
+        /// <summary>
+        /// 主键相同的旧行被替换，缓存下次查询时重新读
+        /// </summary>
         public void Insert(T row)
         {
-            // 先读出缓存再插入，否则缓存为空时新行会被读入一次又加入一次
-            List<T> cached = Rows;
-            connection.Insert(row);
-            cached.Add(row);
+            connection.InsertOrReplace(row);
+            rows = null;
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace FrameWork.HotUpdate
     }
 
     /// <summary>
-    /// 一个章节里的一个ab包：从DataPath加载，取出与路径同名的资源交给回调，需要时缓存到ResMgr
+    /// 一个章节里的一个ab包：从DataPath加载，取出与路径同名的资源交给回调，需要时按资源表的名字缓存到ResMgr
     /// </summary>
     public class MultiABMgr
     {
@@ -101,8 +101,9 @@ namespace FrameWork.HotUpdate
             Object asset = bundle.LoadAsset(Path.GetFileName(abPath));
             if (cache && asset != null)
             {
-                Singleton<ResMgr>.Instance.AddAsset(asset.name, asset);
-                cachedNames.Add(asset.name);
+                string assetName = Singleton<ResMgr>.Instance.GetAssetInfoByAssetPath(abPath).assetName;
+                Singleton<ResMgr>.Instance.AddAsset(assetName, asset);
+                cachedNames.Add(assetName);
             }
             onAssetLoadComplete?.Invoke(asset, args);
             onLoadComplete?.Invoke(abPath);

@@ -19,8 +19,8 @@ CREATE TABLE "ResourceData" (
     "abName" varchar,
     "chapter" varchar
 );
-INSERT INTO "ResourceData" VALUES ('LadyGhost', 'AI/LadyGhost', 'ai', 'Chapter1');
-INSERT INTO "ResourceData" VALUES ('MGirl', 'AI/LittleGirl', 'ai', 'Chapter1');
+INSERT INTO "ResourceData" VALUES ('LadyGhost', 'AI/LadyGhost', 'ladyghost', 'Chapter1');
+INSERT INTO "ResourceData" VALUES ('MGirl', 'AI/LittleGirl', 'littlegirl', 'Chapter1');
 
 CREATE TABLE "PlayerTimeData" (
     "timeID" varchar PRIMARY KEY NOT NULL,

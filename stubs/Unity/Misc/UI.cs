@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): Graphic, Text, Image, Selectable, Button, Toggle, Slider.
+// Stand-in for the Unity engine (UnityEngine.UI): Graphic, Text, Image, Selectable, Button, InputField, Toggle, Slider.
 using System;
 using UnityEngine.Events;
 
@@ -33,6 +33,11 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
     }
 
     public class Toggle : Selectable
