@@ -33,8 +33,6 @@ public class Patrol : MoveByRouteBase {
     }
 
     public override TaskStatus OnUpdate() {
-        // 到达路径点时执行该点的方法
-        base.OnUpdate();
         // 开始AI的移动到下一个路径点的方法
         if (AiCtrl.MoveCtrl.IsMoveEnd()) {
             ////目的为了加入停顿时间

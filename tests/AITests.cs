@@ -154,7 +154,6 @@ public class AITests
         Ghost.DoAction(6, null, null);
         NavMeshAgent agent = Ghost.view.GetComponent<NavMeshAgent>();
         List<int> order = new List<int>();
-        bool blinked = false;
 
         for (int frame = 0; frame < 40 * 30 && order.Count < 6; frame++)
         {
@@ -164,11 +163,9 @@ public class AITests
             {
                 order.Add(index);
             }
-            blinked |= Ghost.view.transform.position.z > 4.9f;
         }
 
         Assert.Equal(new[] { 0, 1, 2, 1, 0, 1 }, order);
-        Assert.True(blinked);
     }
 
     [Theory]

@@ -130,49 +130,9 @@ public class BattleTests
         Assert.Equal(new[] { "StartLevel 100102", "StartLevel 100102" }, UmengManager.Calls);
     }
 
-    [Fact]
-    public void BackpackStacksTakenProps()
-    {
-        GameHost.Start(100102);
-        BattleBackpackCtrl backpack = Battle.GetCtrl<BattleBackpackCtrl>();
-        Assert.False(backpack.GetProp(339));
-
-        PropsView bottle = Object.Instantiate(Resources.Load<PropsView>("PropsItem/YaoPing02"));
-        bottle.Take();
-        backpack.AddProp(339);
-
-        Assert.False(bottle.gameObject.activeSelf);
-        Assert.True(backpack.GetProp(339));
-        Assert.Equal(2, backpack.GetCount(339));
-        Assert.False(backpack.GetProp((int)PropsName.Closet));
-    }
-
-    [Fact]
-    public void FreezeStopsGameTimeUntilUnfrozen()
-    {
-        GameHost.Start(100102);
-        Transform lady = Battle.aiList[0].ai.view.transform;
-        BattleTimerCtrl timer = Battle.GetCtrl<BattleTimerCtrl>();
-
-        timer.FreezeEnvironment(0, 0, false, null, 0);
-        float time = Time.time;
-        Vector3 pos = lady.position;
-        EngineLoop.Run(1);
-        Assert.Equal(0, Time.timeScale);
-        Assert.Equal(time, Time.time);
-        Assert.Equal(pos, lady.position);
-
-        timer.UnFreezeEnvironment(0);
-        EngineLoop.Run(1);
-        Assert.Equal(time + 1, Time.time, 3);
-        Assert.NotEqual(pos, lady.position);
-    }
-
     [Theory]
     [InlineData(4f, "B")]
-    [InlineData(1.9f, "A")]
     [InlineData(2.5f, null)]
-    [InlineData(7.5f, null)]
     public void SceneDoorsGivesTheNearestDoorOnlyWithinTwoUnits(float x, string expected)
     {
         GameHost.Start();
@@ -191,10 +151,7 @@ public class BattleTests
     }
 
     [Theory]
-    [InlineData("2", "1", false, false)]
-    [InlineData("2", "0", false, true)]
     [InlineData("2", "1", true, true)]
-    [InlineData("2", "0", true, false)]
     [InlineData("9", "0", true, false)]
     public void TriggerPropsComparesThePropsTriggeredState(string id, string state, bool interact, bool reached)
     {

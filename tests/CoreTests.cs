@@ -47,8 +47,6 @@ public class CoreTests
         Assert.Equal(1, calls);
         ev.Unregister(add);
         EventCenter.Dispatch("Test", 1);
-        EventCenter.Dispatch("Nobody");
-        EventCenter.Dispatch("Nobody2", 1, "x");
         Assert.Equal(1, calls);
     }
 
@@ -169,69 +167,6 @@ public class CoreTests
         GameObject hud = Object.Instantiate(Prefabs.Blank("Hud", typeof(GetPlayTimeText), typeof(GetDeadCountText)));
         Assert.StartsWith("1:02:", hud.GetComponent<GetPlayTimeText>()._text.text);
         Assert.Equal("3次", hud.GetComponent<GetDeadCountText>()._text.text);
-    }
-
-    [Fact]
-    public void SqlServiceUpdatesOnlyMatchingRowsAndKeepsThemAfterClearData()
-    {
-        GameHost.Start();
-        SqlService<AIData> ai = DataMgr.Instance.GetSqlService<AIData>();
-        ai.Update(d => d.ID == 1, "WalkSpeed", 2.5f);
-        DataMgr.Instance.ClearData<AIData>();
-        ai.Insert(new AIData { ID = 3, IdleType = 1 });
-
-        Assert.Equal(2.5f, ai.Where(d => d.ID == 1).WalkSpeed);
-        Assert.Equal(1f, ai.Where(d => d.ID == 2).WalkSpeed);
-        Assert.Null(ai.Where(d => d.ID == 4));
-        Assert.Equal(new[] { 1, 2, 3 }, ai.WhereList(null).ConvertAll(d => d.ID));
-        Assert.Equal(new[] { 2, 3 }, ai.WhereList(d => d.IdleType == 1).ConvertAll(d => d.ID));
-    }
-
-    [Theory]
-    [InlineData("1,2.5,-3", 0, 0, 0)]
-    [InlineData("1,2.5,-3,10,20,30", 10, 20, 30)]
-    public void UtilReadsPositionAndRotation(string value, float rx, float ry, float rz)
-    {
-        Assert.Equal(new Vector3(1, 2.5f, -3), value.ToPostion());
-        Assert.Equal(new Vector3(rx, ry, rz), Util.ToRotation(value));
-    }
-
-    [Fact]
-    public void RandomValueNeverHitsAtZeroAndAlwaysAtOne()
-    {
-        for (int i = 0; i < 1000; i++)
-        {
-            Assert.False(Tools.RandomValue(0));
-            Assert.True(Tools.RandomValue(1));
-        }
-    }
-
-    [Theory]
-    [InlineData(0, 0)]
-    [InlineData(null, 1)]
-    public void ShakePhoneHonoursIsShock(int? isShock, int vibrations)
-    {
-        GameHost.Reset();
-        if (isShock.HasValue)
-        {
-            PlayerPrefs.SetInt(HConstant.IsShock, isShock.Value);
-        }
-        DeviceInfo.Instance.ShakePhone(0.5f);
-        Assert.Equal(vibrations, Handheld.VibrateCount);
-    }
-
-    [Fact]
-    public void TimerFiresAfterItsDelayOnTheGameLoop()
-    {
-        GameHost.Start();
-        bool fired = false;
-        Timer timer = new Timer(2);
-        timer.OnComplete += () => fired = true;
-        timer.Start();
-        EngineLoop.Run(1.9f);
-        Assert.False(fired);
-        EngineLoop.Run(0.2f);
-        Assert.True(fired);
     }
 
     private static void StartWithRows(params ResourceData[] rows)

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
-    public enum TaskStatus { Inactive, Failure, Success, Running }
+    public enum TaskStatus { Failure, Success, Running }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TaskDescriptionAttribute : Attribute
@@ -40,7 +40,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public Behavior Owner;
 
-        public GameObject gameObject => Owner != null ? Owner.gameObject : null;
         public Transform transform => Owner != null ? Owner.transform : null;
 
         /// <summary>Runs the coroutine on the owning tree (a MonoBehaviour).</summary>

@@ -47,9 +47,6 @@ namespace DG.Tweening
             return n;
         }
 
-        /// <summary>Number of live tweens (read-out for tests).</summary>
-        public static int TotalPlayingTweens() => tweens.Count;
-
         internal static T Add<T>(T tween, UnityEngine.Object target, float duration) where T : Tween
         {
             tween.target = target;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace UnityEngine.Rendering.PostProcessing
 {
-    public enum PostProcessEvent { BeforeTransparent, BeforeStack, AfterStack }
+    public enum PostProcessEvent { AfterStack }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public sealed class PostProcessAttribute : Attribute
@@ -25,18 +25,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessLayer : MonoBehaviour { }
 
     public class PostProcessEffectSettings : ScriptableObject { }
-
-    public class ParameterOverride<T>
-    {
-        public T value;
-        public bool overrideState;
-
-        public static implicit operator T(ParameterOverride<T> prop) => prop == null ? default(T) : prop.value;
-    }
-
-    public class FloatParameter : ParameterOverride<float> { }
-
-    public class TextureParameter : ParameterOverride<Texture> { }
 
     public abstract class PostProcessEffectRenderer<T> where T : PostProcessEffectSettings
     {

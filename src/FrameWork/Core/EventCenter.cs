@@ -20,11 +20,6 @@ namespace FrameWork
             return gameEvent as T;
         }
 
-        public static void Dispatch(string id)
-        {
-            GetEvent<GameEvent>(id).Invoke();
-        }
-
         public static void Dispatch<T>(string id, T arg)
         {
             GetEvent<GameEvent<T>>(id).Invoke(arg);

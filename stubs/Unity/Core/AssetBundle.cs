@@ -25,7 +25,6 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
 
         public string[] GetAllAssetNames() => (string[])assetNames.Clone();
-        public bool Contains(string name) => Listed(name) != null;
 
         string Listed(string n)
         {
@@ -36,7 +35,6 @@ namespace UnityEngine
         }
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
-        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
         public Object LoadAsset(string name, Type type)
         {
             var listed = Listed(name);

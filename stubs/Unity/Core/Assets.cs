@@ -17,16 +17,13 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] data;
         public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; data = Encoding.UTF8.GetBytes(text); }
+        public TextAsset(string text) { this.text = text; }
         internal TextAsset(byte[] bytes)
         {
-            data = bytes;
             text = new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF');
         }
         public string text { get; }
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 }

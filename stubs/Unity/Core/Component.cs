@@ -12,15 +12,12 @@ namespace UnityEngine
         public Transform transform => gameObject?.transform;
         public override string name { get => gameObject?.name; set { if (gameObject != null) gameObject.name = value; } }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string tag) => gameObject.tag == tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
         internal override void OnCloned()
         {
@@ -96,8 +93,5 @@ namespace UnityEngine
             }
             return EngineLoop.StartCoroutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutine(routine);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutinesOf(this);
     }
 }

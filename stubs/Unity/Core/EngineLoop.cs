@@ -127,11 +127,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in coroutines) if (ReferenceEquals(co.owner, owner) && co.root == routine) co.done = true;
-        }
         internal static void StopCoroutinesOf(Component owner)
         {
             foreach (var co in coroutines) if (ReferenceEquals(co.owner, owner)) co.done = true;

@@ -14,10 +14,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -34,11 +30,9 @@ namespace UnityEngine
             set { if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]"); layerValue = value; }
         }
         public Transform transform => transformValue;
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transformValue.parentT == null || transformValue.parentT.gameObject.activeInHierarchy);
         internal bool IsLive => !isAsset && !destroyed;
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {

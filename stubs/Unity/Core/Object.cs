@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => $"{name} ({GetType().FullName})";
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && this == null);
         public override int GetHashCode() => id;
@@ -61,13 +60,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null, null, null);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
-        static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Transform parent)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
@@ -85,8 +81,6 @@ namespace UnityEngine
             foreach (var pair in map)
                 if (pair.Value is GameObject g) { g.isAsset = false; EngineLoop.Register(g); }
             if (parent != null) root.transform.SetParent(parent, false);
-            if (pos.HasValue) root.transform.position = pos.Value;
-            if (rot.HasValue) root.transform.rotation = rot.Value;
             root.RefreshTree();
             return map[original];
         }

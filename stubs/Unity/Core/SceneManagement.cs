@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -11,11 +11,8 @@ namespace UnityEngine.SceneManagement
         public int handle { get; }
         public string name { get; }
         public bool isLoaded => handle != 0 && SceneManager.loaded.TryGetValue(name, out var h) && h == handle;
-        public bool IsValid() => handle != 0;
         public override bool Equals(object other) => other is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
     }
 
     public static class SceneManager
@@ -25,10 +22,6 @@ namespace UnityEngine.SceneManagement
         static int nextHandle;
         static string active;
 
-        public static int sceneCount => order.Count;
-
-        public static void LoadScene(string sceneName) => LoadNow(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadNow(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) =>
             new AsyncOperation(() => LoadNow(sceneName, mode));
 

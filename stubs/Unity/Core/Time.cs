@@ -8,9 +8,7 @@ namespace UnityEngine
 
         public static float time => (float)timeD;
         public static float deltaTime { get; private set; }
-        public static float unscaledTime => (float)utD;
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => (float)utD;
         public static int frameCount { get; private set; }
         public static float timeScale
         {

@@ -27,13 +27,9 @@ namespace UnityEngine
             set => position = parentT == null ? value : parentT.pos + value;
         }
         public Quaternion rotation { get => rot; set => rot = value; }
-        public Quaternion localRotation { get => rot; set => rot = value; }
         public Vector3 eulerAngles { get => rot.eulerAngles; set => rot = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => rot.eulerAngles; set => rot = Quaternion.Euler(value); }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
         public Vector3 forward { get => rot * Vector3.forward; set => rot = Quaternion.LookRotation(value); }
-        public Vector3 right => rot * Vector3.right;
-        public Vector3 up => rot * Vector3.up;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -48,25 +44,6 @@ namespace UnityEngine
         }
 
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (var c in t.children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
-        public void LookAt(Vector3 worldPosition)
-        {
-            var d = worldPosition - pos;
-            if (d.magnitude > 0) rot = Quaternion.LookRotation(d);
-        }
-        public void LookAt(Transform target) => LookAt(target.pos);
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }

@@ -50,19 +50,11 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     // Completes at the start of the next frame (or later, while allowSceneActivation is false).
     public class AsyncOperation : YieldInstruction
     {
         readonly Action onDone;
         bool done, ready, allow = true;
-        Action<AsyncOperation> completedHandlers;
 
         internal AsyncOperation(Action onDone = null)
         {
@@ -72,16 +64,10 @@ namespace UnityEngine
 
         public bool isDone => done;
         public float progress { get; private set; }
-        public int priority { get; set; }
         public bool allowSceneActivation
         {
             get => allow;
             set { allow = value; if (value && ready && !done) EngineLoop.Post(Complete); }
-        }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (done) value(this); else completedHandlers += value; }
-            remove { completedHandlers -= value; }
         }
 
         void Tick()
@@ -95,8 +81,6 @@ namespace UnityEngine
             onDone?.Invoke();
             done = true;
             progress = 1;
-            var h = completedHandlers;
-            EngineLoop.Safe(() => h?.Invoke(this));
         }
     }
 

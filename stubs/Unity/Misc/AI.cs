@@ -43,14 +43,6 @@ namespace UnityEngine.AI
             velocity = Vector3.zero;
         }
 
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            hasPath = false;
-            velocity = Vector3.zero;
-            return true;
-        }
-
         // Leaving the navmesh (disabled or deactivated) drops the path and the stop, as Unity's agent does.
         private void OnDisable()
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public AnimationCurve() { }
-        public float Evaluate(float time) => 0f;
     }
 
     public class Animator : Behaviour
@@ -32,8 +31,6 @@ namespace UnityEngine
         public int PlayCount;
 
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        HashSet<string> triggers = new HashSet<string>();
         Dictionary<int, float> weights = new Dictionary<int, float>();
 
         // An Instantiate copy gets its own parameters.
@@ -41,24 +38,15 @@ namespace UnityEngine
         {
             base.OnCloned();
             bools = new Dictionary<string, bool>(bools);
-            floats = new Dictionary<string, float>(floats);
-            triggers = new HashSet<string>(triggers);
             weights = new Dictionary<int, float>(weights);
         }
 
         void Go(string state) { CurrentState = state; PlayCount++; }
         public void CrossFade(string stateName, float normalizedTransitionDuration) => Go(stateName);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Go(stateName);
-        public void Play(string stateName) => Go(stateName);
-        public void Play(string stateName, int layer) => Go(stateName);
         public void Play(string stateName, int layer, float normalizedTime) => Go(stateName);
         public void StopPlayback() { }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetTrigger(string name) { triggers.Add(name); }
 
         public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : null;
         public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
@@ -69,7 +57,5 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }

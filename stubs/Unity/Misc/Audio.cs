@@ -12,32 +12,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool mute;
-        public float time;
-        public bool isPlaying { get; private set; }
         // Stand-in only: names of the clips it was asked to play, in order.
         public List<string> Played = new List<string>();
 
-        public void Play()
-        {
-            if (clip == null) return;
-            Played.Add(clip.name);
-            time = 0f;
-            isPlaying = true;
-        }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip.name); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
-
-        private void Update()
-        {
-            if (!isPlaying) return;
-            time += Time.deltaTime;
-            if (!loop && clip != null && time >= clip.length) { isPlaying = false; time = 0f; }
-        }
     }
 }

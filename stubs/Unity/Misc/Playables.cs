@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused, Playing, Delayed }
+    public enum PlayState { Paused, Playing }
 
     public class PlayableDirector : Behaviour
     {
@@ -20,7 +20,6 @@ namespace UnityEngine.Playables
             state = PlayState.Playing;
             played?.Invoke(this);
         }
-        public void Pause() { state = PlayState.Paused; }
         public void Stop()
         {
             state = PlayState.Paused;

@@ -28,8 +28,6 @@ namespace UnityEngine
     {
         public Shader shader;
         Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material(Shader shader) { this.shader = shader; }
         // An Instantiate copy gets its own properties.
@@ -37,42 +35,24 @@ namespace UnityEngine
         {
             base.OnCloned();
             floats = new Dictionary<string, float>(floats);
-            textures = new Dictionary<string, Texture>(textures);
-            colors = new Dictionary<string, Color>(colors);
-        }
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
-            colors = new Dictionary<string, Color>(source.colors);
         }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture v) ? v : null;
-        public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color v) ? v : Color.white;
     }
 
     public class MaterialPropertyBlock
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture v) ? v : null;
-        public void SetColor(string name, Color value) { colors[name] = value; }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         Material[] mats = new Material[0];
 
         public Material material
@@ -84,9 +64,7 @@ namespace UnityEngine
             }
             set { SetFirst(value); }
         }
-        public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set => SetFirst(value); }
         public Material[] materials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
 
         void SetFirst(Material m)
         {
@@ -111,17 +89,9 @@ namespace UnityEngine.Rendering
 {
     public class CommandBuffer
     {
-        public string name;
         // Stand-in only: one line per command it was given.
         public List<string> Commands = new List<string>();
     }
 
-    public struct RenderTargetIdentifier
-    {
-        public int nameID;
-        public string name;
-        public RenderTargetIdentifier(int nameID) { this.nameID = nameID; name = null; }
-        public RenderTargetIdentifier(string name) { nameID = 0; this.name = name; }
-        public override string ToString() => name ?? nameID.ToString();
-    }
+    public struct RenderTargetIdentifier { }
 }

@@ -10,23 +10,12 @@ namespace UnityEngine
         public static int height => 1080;
     }
 
-    public class Camera : Behaviour
-    {
-        public float fieldOfView = 60f;
-        // First enabled camera on an active object, or null.
-        public static Camera main => FindObjectOfType<Camera>();
-    }
+    public class Camera : Behaviour { }
 
-    public class Collider : Component
-    {
-        public bool isTrigger;
-        public bool enabled = true;
-    }
+    public class Collider : Component { }
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -34,11 +23,8 @@ namespace UnityEngine
     // No colliders exist in the stand-in, so every cast misses.
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
-        { hit = default; return false; }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask = -1)
         { hit = default; return false; }
-        public static bool Linecast(Vector3 start, Vector3 end) => false;
     }
 
     public struct LayerMask
@@ -51,10 +37,6 @@ namespace UnityEngine
             return n;
         }
 
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
         // Stand-in only: the project's user layers (Tags and Layers settings), index 8..31.
         public static void DefineUserLayer(int index, string name) { names[index] = name; }
 
@@ -62,17 +44,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < 32; i++) if (names[i] != null && names[i] == layerName) return i;
             return -1;
-        }
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l != -1) mask |= 1 << l;
-            }
-            return mask;
         }
     }
 
@@ -83,20 +54,15 @@ namespace UnityEngine
         public static List<string> Drawn = new List<string>();
         static string F(float f) => f.ToString(CultureInfo.InvariantCulture);
         public static void DrawSphere(Vector3 center, float radius) { Drawn.Add("Sphere " + center + " " + F(radius)); }
-        public static void DrawWireSphere(Vector3 center, float radius) { Drawn.Add("WireSphere " + center + " " + F(radius)); }
         public static void DrawLine(Vector3 from, Vector3 to) { Drawn.Add("Line " + from + " " + to); }
     }
 
-    public class GUIStyle
-    {
-        public int fontSize;
-    }
+    public class GUIStyle { }
 
     public static class GUI
     {
         // Stand-in only: the text of the last label drawn.
         public static string LastLabel;
         public static void Label(Rect position, string text, GUIStyle style) { LastLabel = text; }
-        public static void Label(Rect position, string text) { LastLabel = text; }
     }
 }

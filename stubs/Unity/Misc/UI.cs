@@ -14,19 +14,13 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
-    {
-        float fill = 1f;
-        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-    }
+    public class Image : MaskableGraphic { }
 
     public class Selectable : Behaviour
     {
         public Graphic targetGraphic;
-        public bool interactable = true;
     }
 
     public class Button : Selectable
@@ -56,7 +50,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-        public void SetIsOnWithoutNotify(bool value) { on = value; }
     }
 
     public class Slider : Selectable
@@ -64,17 +57,13 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         float min, max = 1f, val;
-        bool whole;
 
-        public float minValue { get => min; set { min = value; Set(val); } }
         public float maxValue { get => max; set { max = value; Set(val); } }
-        public bool wholeNumbers { get => whole; set { whole = value; Set(val); } }
         public float value { get => val; set => Set(value); }
 
         void Set(float v)
         {
             v = Mathf.Clamp(v, min, max);
-            if (whole) v = Mathf.Round(v);
             if (v == val) return;
             val = v;
             onValueChanged.Invoke(v);
