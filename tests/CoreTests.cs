@@ -88,15 +88,18 @@ public class CoreTests
         Bundle("AI/LadyGhost", "LadyGhost");
         Bundle("AI/LittleGirl", "LittleGirl");
         Dictionary<string, Object> got = new Dictionary<string, Object>();
-        Action<string[]> load = names => Array.ForEach(names, name => ResMgr.Instance.LoadAsset(name.TrimEnd('2'), new object[] { name }, (o, a) => got[(string)a[0]] = o));
-        load(new[] { "Door", "MGirl", "Gone" });
+        void Load(string name, string key) => ResMgr.Instance.LoadAsset(name, new object[] { key }, (o, a) => got[(string)a[0]] = o);
+        Load("Door", "Door");
+        Load("MGirl", "MGirl");
+        Load("Gone", "Gone");
         string log = Log(() => EngineLoop.Run(0.5f));
 
         Assert.Same(Resources.Load("PropsItem/Door"), got["Door"]);
         Assert.Equal("LittleGirl", got["MGirl"].name);
         Assert.False(got.ContainsKey("Gone"));
         Assert.Contains("[Error] 找不到ab包：Chapter1/Props/Gone", log);
-        load(new[] { "MGirl2", "LadyGhost2" });
+        Load("MGirl", "MGirl2");
+        Load("LadyGhost", "LadyGhost2");
         EngineLoop.Run(0.5f);
         Assert.Same(got["MGirl"], got["MGirl2"]);
         Assert.Equal("LadyGhost", got["LadyGhost2"].name);

@@ -23,15 +23,15 @@ namespace UnityEngine.SceneManagement
         static string active;
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) =>
-            new AsyncOperation(() => LoadNow(sceneName, mode));
+            new AsyncOperation(() => LoadNow(sceneName));
 
-        static void LoadNow(string sceneName, LoadSceneMode mode)
+        // Single mode: the new scene replaces every loaded one and becomes active.
+        static void LoadNow(string sceneName)
         {
-            if (mode == LoadSceneMode.Single) { loaded.Clear(); order.Clear(); active = null; }
-            if (loaded.ContainsKey(sceneName)) order.Remove(sceneName);
+            loaded.Clear(); order.Clear();
             loaded[sceneName] = ++nextHandle;
             order.Add(sceneName);
-            if (active == null) active = sceneName;
+            active = sceneName;
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)

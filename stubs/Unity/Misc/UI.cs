@@ -56,14 +56,14 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        float min, max = 1f, val;
+        float max = 1f, val;
 
         public float maxValue { get => max; set { max = value; Set(val); } }
         public float value { get => val; set => Set(value); }
 
         void Set(float v)
         {
-            v = Mathf.Clamp(v, min, max);
+            v = Mathf.Clamp(v, 0f, max);
             if (v == val) return;
             val = v;
             onValueChanged.Invoke(v);
