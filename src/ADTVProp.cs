@@ -103,7 +103,7 @@ public class ADTVProp : PropsView
     /// </summary>
     public override void Interactive()
     {
-        if (SDKMessage.GetInstance().MyAdSDKBase.IsAdCache(E_AdScene.TV) && openTv && showAD)
+        if (hasAd && SDKMessage.GetInstance().MyAdSDKBase.IsAdCache(E_AdScene.TV) && openTv && showAD)
         {
             PlayAD();
             ADCache(false);

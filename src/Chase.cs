@@ -66,7 +66,9 @@ public class Chase : MAction {
 
     public override void OnEnd() {
         startTime = 0;
-        // Reset so the next run of this task can open a door again.
+        // Reset so the next run of this task finds the door of the player's current room and can
+        // open a door again.
         flag = false;
+        door = null;
     }
 }

@@ -6,14 +6,14 @@ public class CommonBase : MonoBehaviour
     private static CommonBase _instance;
 
     /// <summary>
-    /// This always creates a CommonAndroid with new, so it is never attached to a GameObject and
-    /// the Unity callbacks never run.
+    /// This creates a CommonAndroid on an Android device and the base elsewhere, with new, so it is
+    /// never attached to a GameObject and the Unity callbacks never run.
     /// </summary>
     public static CommonBase GetInstance()
     {
         if (_instance == null)
         {
-            _instance = new CommonAndroid();
+            _instance = Application.platform == RuntimePlatform.Android ? new CommonAndroid() : new CommonBase();
         }
         return _instance;
     }

@@ -119,13 +119,13 @@ public class UILoading : MonoBehaviour {
         yield return new WaitUntil(() => isLangInit);
         // 额外停留时间
         yield return new WaitForSecondsRealtime(headSetStayTime);
-        // SetUpdate(true) and WaitForSecondsRealtime keep these steps on unscaled time, so they
-        // still run when Time.timeScale is 0.
+        // SetUpdate(true) and WaitForSecondsRealtime keep these steps and the background fade on
+        // unscaled time, so they still run when Time.timeScale is 0.
         headSet.DOFade(0, headSetHideTime).SetUpdate(true);
         // 额外停留时间
         yield return new WaitForSecondsRealtime(bgStayTime);
         // 黑幕隐藏
-        bg.DOFade(0, bgHideTime).OnComplete(delegate () {
+        bg.DOFade(0, bgHideTime).SetUpdate(true).OnComplete(delegate () {
             gameObject.SetActive(false);
         });
         // Loading is cleared and the callback runs right after the background fade starts. The

@@ -7,13 +7,14 @@ public class UmengBase
     private static UmengBase _instance;
 
     /// <summary>
-    /// This always builds the Android version, so every platform uses the Java bridge.
+    /// Builds the Android version on an Android device; other platforms and the editor get the
+    /// base no-ops.
     /// </summary>
     public static UmengBase GetInstance()
     {
         if (_instance == null)
         {
-            _instance = new UmengAndroid();
+            _instance = Application.platform == RuntimePlatform.Android ? new UmengAndroid() : new UmengBase();
         }
         return _instance;
     }

@@ -12,8 +12,8 @@ public class WhiteMaskChange : MonoBehaviour
 
 
     /// <summary>
-    /// Callback for the next Open or Close only; it is cleared after it fires, so set it again
-    /// before each fade.
+    /// Callback for the next Open or Close only; it is cleared before it fires, so set it again
+    /// before each fade, also from inside the callback.
     /// </summary>
     private Action onComplete;
     public void OnComplete(Action action)
@@ -27,8 +27,9 @@ public class WhiteMaskChange : MonoBehaviour
         gameObject.SetActive(true);
         maskImage.DOColor(new Color(1, 1, 1, 1), time).OnComplete(() =>
         {
-            onComplete?.Invoke();
+            Action action = onComplete;
             onComplete = null;
+            action?.Invoke();
         });
     }
 
@@ -39,9 +40,10 @@ public class WhiteMaskChange : MonoBehaviour
         maskImage.DOColor(new Color(1, 1, 1, 0), time).OnComplete(() =>
         {
 
-            onComplete?.Invoke();
+            Action action = onComplete;
             onComplete = null;
             gameObject.SetActive(false);
+            action?.Invoke();
         });
     }
     /// <summary>

@@ -175,13 +175,8 @@ public class AITests
     public void GhostInvestigatesAndChasesOpeningTheRoomsDoor(string tree, AIState state, float x, float z, float range)
     {
         GameHost.Start(100102);
-        Room room = new GameObject("Room").AddComponent<Room>();
-        new GameObject("Door").AddComponent<PropsGameObj.DoorProp>().transform.SetParent(room.transform);
-        room.doors = room.GetComponentsInChildren<PropsGameObj.DoorProp>();
-        room.doors[0].transform.position = new Vector3(4, 0, 2);
-        GameObject trigger = new GameObject("Trigger");
-        trigger.transform.SetParent(room.transform);
-        trigger.AddComponent<EnterTrigger>();
+        Room room = MakeRoom(new Vector3(4, 0, 2));
+        GameObject trigger = room.GetComponentInChildren<EnterTrigger>().gameObject;
         Collider player = Player.player.role.GetComponent<Collider>();
         trigger.SendMessage("OnTriggerEnter", new GameObject("Ball").AddComponent<Collider>());
         Assert.Null(Player.player.role.room);
@@ -205,6 +200,35 @@ public class AITests
         Assert.Equal(tree == "Chase", Player.player.role.isDead);
         trigger.SendMessage("OnTriggerExit", player);
         Assert.Null(Player.player.role.room);
+    }
+
+    [Fact]
+    public void GhostChasingAgainOpensTheDoorOfThePlayersNewRoom()
+    {
+        GameHost.Start(100102);
+        Room far = MakeRoom(new Vector3(30, 0, 30)), near = MakeRoom(new Vector3(4, 0, 2));
+        Collider player = Player.player.role.GetComponent<Collider>();
+        far.GetComponentInChildren<EnterTrigger>().gameObject.SendMessage("OnTriggerEnter", player);
+        Ghost.DoAction(5, "Chase", null);
+        EngineLoop.Run(0.1f);
+        Ghost.DoAction(2, null, null);
+
+        near.GetComponentInChildren<EnterTrigger>().gameObject.SendMessage("OnTriggerEnter", player);
+        Ghost.DoAction(1, null, null);
+        EngineLoop.Run(20);
+
+        Assert.True(near.doors[0].isOpen);
+        Assert.True(Player.player.role.isDead);
+    }
+
+    private static Room MakeRoom(Vector3 door)
+    {
+        Room room = new GameObject("Room").AddComponent<Room>();
+        new GameObject("Door").AddComponent<PropsGameObj.DoorProp>().transform.SetParent(room.transform);
+        room.doors = room.GetComponentsInChildren<PropsGameObj.DoorProp>();
+        room.doors[0].transform.position = door;
+        new GameObject("Trigger").AddComponent<EnterTrigger>().transform.SetParent(room.transform);
+        return room;
     }
 
     [Fact]
@@ -273,12 +297,17 @@ public class AITests
         Assert.Equal(plays + 1, anim.animator.PlayCount);
         Assert.Equal(new[] { "M_wife_walk01", "M_wife_walk02" }, anim.GetAllAnimName(AIAnimType.M_wife_walk));
         Assert.StartsWith("M_wife_idle0", anim.GetRandomAnimName(AIAnimType.M_wife_idle));
+        GameObject body = new GameObject("Body");
+        body.AddComponent<Animator>().transform.SetParent(Ghost.view.BodyPoint);
+        anim = new AnimController(Ghost);
         anim.SetSpeed(2);
         anim.SetSpeedScale(0.75f);
         anim.Pause();
-        Assert.Equal(0f, anim.animator.speed);
+        Assert.Equal((0f, 0f), (anim.animator.speed, body.GetComponent<Animator>().speed));
         anim.Resume();
-        Assert.Equal(1.5f, anim.animator.speed);
+        Assert.Equal((1.5f, 1.5f), (anim.animator.speed, body.GetComponent<Animator>().speed));
+        anim.Stop();
+        Assert.Equal((0f, 0f), (anim.animator.speed, body.GetComponent<Animator>().speed));
     }
 
     [Theory]

@@ -70,6 +70,7 @@ public class CoreTests
         Assert.Same(scenes.Get(SceneName.Level01), scenes.CurrentScene);
         Assert.Equal("Level01", SceneManager.GetActiveScene().name);
         Assert.False(SceneManager.GetSceneByName("Main").isLoaded);
+        Assert.Equal((false, true), (scenes.Get(SceneName.Main).isLoaded, scenes.CurrentScene.isLoaded));
         Assert.Equal("Level01.ab", Assert.Single(ABResManager.Instance.scenePoll).name);
 
         scenes.CurrentScene.UnLoad(() => unloaded = true);

@@ -99,6 +99,8 @@ public class UITests
         UI.CloseLoading();
         EngineLoop.Run(5);
         Assert.True(Loading.activeSelf && UI.isLoading);
+        UI.commpont.loading.bgHideTime = 1;
+        Time.timeScale = 0;
         Singleton<LanguageController>.Instance.Init(new AsyncLoadProcess());
         EngineLoop.Run(5);
         Assert.False(Loading.activeSelf || UI.isLoading);
@@ -158,6 +160,13 @@ public class UITests
         EngineLoop.Run(1);
         Assert.False(white.gameObject.activeSelf);
         Assert.Equal(0, white.maskImage.color.a);
+
+        int done = 0;
+        white.OnComplete(() => { white.OnComplete(() => done++); white.Open(); });
+        white.Close(0.5f);
+        EngineLoop.Run(2);
+        Assert.Equal(1, done);
+        Assert.True(white.gameObject.activeSelf);
     }
 
     [Fact]

@@ -98,31 +98,53 @@ namespace FrameWork
         public void SetSpeedScale(float scale)
         {
             _animator.speed *= scale;
+            if (_bodyAnimator != null)
+            {
+                _bodyAnimator.speed = _animator.speed;
+            }
         }
 
         public void SetSpeed(float speed)
         {
             _animator.speed = speed;
+            if (_bodyAnimator != null)
+            {
+                _bodyAnimator.speed = speed;
+            }
         }
 
         /// <summary>
-        /// Saves the speed so that Resume can restore it; calling Pause twice saves 0 and Resume
-        /// then leaves the animation frozen.
+        /// Saves the speed so that Resume can restore it; a second Pause keeps the saved speed.
         /// </summary>
         public void Pause()
         {
-            _speed = _animator.speed;
+            if (_animator.speed != 0)
+            {
+                _speed = _animator.speed;
+            }
             _animator.speed = 0;
+            if (_bodyAnimator != null)
+            {
+                _bodyAnimator.speed = 0;
+            }
         }
 
         public void Resume()
         {
             _animator.speed = _speed;
+            if (_bodyAnimator != null)
+            {
+                _bodyAnimator.speed = _speed;
+            }
         }
 
         public void Stop()
         {
-            _animator.StopPlayback();
+            _animator.speed = 0;
+            if (_bodyAnimator != null)
+            {
+                _bodyAnimator.speed = 0;
+            }
         }
 
         public void SetBool(string name, bool value)

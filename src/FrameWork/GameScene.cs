@@ -24,7 +24,8 @@ namespace FrameWork
         }
 
         /// <summary>
-        /// UI stays frozen under the "LoadScene" key until the loading coroutine reaches its end.
+        /// UI stays frozen under the "LoadScene" key until the loading coroutine reaches its end or
+        /// the downloaded scene bundle fails to load.
         /// </summary>
         public void Load(System.Action<SceneLoad, object[]> callback, bool UnLoadLastScene, params object[] args)
         {
@@ -54,10 +55,13 @@ namespace FrameWork
                 {
                     AssetBundle ab = www.assetBundle;
                     ABResManager.Instance.scenePoll.Add(ab);
+                    www.Dispose();
                 }
                 else
                 {
                     GameDebug.Log("error:" + www.error);
+                    www.Dispose();
+                    UIController.Instance.UnFreezeUI("LoadScene");
                     yield break;
                 }
             }
@@ -73,6 +77,7 @@ namespace FrameWork
                     // The previous scene is unloaded and unused assets freed before the new load
                     // starts, which lowers peak memory.
                     yield return SceneManager.UnloadSceneAsync(SceneController.Instance.CurrentScene.myScene);
+                    SceneController.Instance.CurrentScene.isLoaded = false;
                     Resources.UnloadUnusedAssets(); //释放资源 
                     System.GC.Collect();					//释放内存垃圾 系统内存
                 }
@@ -84,6 +89,7 @@ namespace FrameWork
             yield return option;
             // Looked up after the load completes so the returned Scene refers to the loaded scene.
             myScene = SceneManager.GetSceneByName(name.ToString());
+            isLoaded = myScene.isLoaded;
 
             if (option != null)
             {

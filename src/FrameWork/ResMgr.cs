@@ -182,11 +182,15 @@ namespace FrameWork
 
         /// <summary>
         /// On a cache hit the callback runs before this method returns; otherwise it fires later
-        /// from a coroutine.
+        /// from a coroutine. A name missing from the table loads nothing.
         /// </summary>
         public void LoadAsset(string assetName, object[] args, System.Action<Object, object[]> onAssetComplete, bool cache = true)
         {
             ResourceData data = GetAssetInfoByAssetName(assetName);
+            if (data == null)
+            {
+                return;
+            }
             if (ContainsAsset(data.assetName))
             {
                 if (onAssetComplete != null)
@@ -208,7 +212,7 @@ namespace FrameWork
             yield return r;
             if (r.asset != null)
             {
-                onAssetComplete(r.asset, args);
+                onAssetComplete?.Invoke(r.asset, args);
                 yield break;
             }
 

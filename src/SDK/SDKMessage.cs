@@ -8,7 +8,7 @@ namespace SDK
     {
         private static SDKMessage instance;
 
-        public AdSDKBase MyAdSDKBase { get; } = new AdSDKAndroid();
+        public AdSDKBase MyAdSDKBase { get; } = Application.platform == RuntimePlatform.Android ? new AdSDKAndroid() : new AdSDKBase();
 
         public static SDKMessage GetInstance()
         {

@@ -1,12 +1,15 @@
-// Stand-in for the Unity engine (UnityEngine): Application, Debug, PlayerPrefs (in memory) and Handheld.
+// Stand-in for the Unity engine (UnityEngine): Application (a player on an Android device), Debug, PlayerPrefs (in memory) and Handheld.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
+    public enum RuntimePlatform { Android }
+
     public static class Application
     {
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string persistentDataPath
         {

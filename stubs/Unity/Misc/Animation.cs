@@ -44,7 +44,6 @@ namespace UnityEngine
         void Go(string state) { CurrentState = state; PlayCount++; }
         public void CrossFade(string stateName, float normalizedTransitionDuration) => Go(stateName);
         public void Play(string stateName, int layer, float normalizedTime) => Go(stateName);
-        public void StopPlayback() { }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
 
