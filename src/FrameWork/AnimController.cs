@@ -98,19 +98,13 @@ namespace FrameWork
         public void SetSpeedScale(float scale)
         {
             _animator.speed *= scale;
-            if (_bodyAnimator != null)
-            {
-                _bodyAnimator.speed = _animator.speed;
-            }
+            SyncBodySpeed();
         }
 
         public void SetSpeed(float speed)
         {
             _animator.speed = speed;
-            if (_bodyAnimator != null)
-            {
-                _bodyAnimator.speed = speed;
-            }
+            SyncBodySpeed();
         }
 
         /// <summary>
@@ -123,27 +117,29 @@ namespace FrameWork
                 _speed = _animator.speed;
             }
             _animator.speed = 0;
-            if (_bodyAnimator != null)
-            {
-                _bodyAnimator.speed = 0;
-            }
+            SyncBodySpeed();
         }
 
         public void Resume()
         {
             _animator.speed = _speed;
-            if (_bodyAnimator != null)
-            {
-                _bodyAnimator.speed = _speed;
-            }
+            SyncBodySpeed();
         }
 
         public void Stop()
         {
             _animator.speed = 0;
+            SyncBodySpeed();
+        }
+
+        /// <summary>
+        /// The body model plays at the same speed as the main model.
+        /// </summary>
+        private void SyncBodySpeed()
+        {
             if (_bodyAnimator != null)
             {
-                _bodyAnimator.speed = 0;
+                _bodyAnimator.speed = _animator.speed;
             }
         }
 
