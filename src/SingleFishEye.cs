@@ -7,20 +7,20 @@ public sealed class SingleFishEye : PostProcessEffectRenderer<SingleFishEyePost>
     {
         // The shader is looked up by name each frame, so it must be included in the build or the
         // sheet lookup fails.
-        PropertySheet v = context.propertySheets.Get(Shader.Find("Hidden/Custom/SingleFishEye"));
+        PropertySheet sheet = context.propertySheets.Get(Shader.Find("Hidden/Custom/SingleFishEye"));
 
         if (settings.NoiseTexturte != null)
-            v.properties.SetTexture("_NoiseTex", settings.NoiseTexturte);
+            sheet.properties.SetTexture("_NoiseTex", settings.NoiseTexturte);
 
         if (settings.MaskTexturte != null)
-            v.properties.SetTexture("_Mask", settings.MaskTexturte);
+            sheet.properties.SetTexture("_Mask", settings.MaskTexturte);
 
         // Factor and Strength are always sent, while either texture keeps its previous value when
         // its setting is null.
-        v.properties.SetFloat("_distanceFactor", settings.Factor);
-        v.properties.SetFloat("_distortStrength", settings.Strength);
+        sheet.properties.SetFloat("_distanceFactor", settings.Factor);
+        sheet.properties.SetFloat("_distortStrength", settings.Strength);
 
 
-        context.command.BlitFullscreenTriangle(context.source, context.destination, v, 0);
+        context.command.BlitFullscreenTriangle(context.source, context.destination, sheet, 0);
     }
 }

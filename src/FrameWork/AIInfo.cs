@@ -119,13 +119,13 @@ namespace FrameWork
         /// </summary>
         private Vector3[] GetAllCreatePoint(GameTaskAIInfo data)
         {
-            Vector3[] vector3S = new Vector3[data.creatPoints.Count];
+            Vector3[] points = new Vector3[data.creatPoints.Count];
             for (int i = 0; i < data.creatPoints.Count; i++)
             {
-                vector3S[i] = Util.ToPostion(data.creatPoints[i].pos);
+                points[i] = Util.ToPostion(data.creatPoints[i].pos);
             }
 
-            return vector3S;
+            return points;
         }
 
         /// <summary>
@@ -133,20 +133,20 @@ namespace FrameWork
         /// </summary>
         private Vector3[] GetALLPatrolPoints(GameTaskAIInfo data)
         {
-            Vector3[] vector3S = new Vector3[data.patroPoints.Count];
+            Vector3[] points = new Vector3[data.patroPoints.Count];
             for (int i = 0; i < data.patroPoints.Count; i++)
             {
-                vector3S[i] = Util.ToPostion(data.patroPoints[i].pos);
+                points[i] = Util.ToPostion(data.patroPoints[i].pos);
             }
 
-            return vector3S;
+            return points;
         }
 
         /// <summary>
         /// Maps the model ID to the class name that is created by reflection, so each supported
         /// model needs a case here and a class of that name.
         /// </summary>
-        private string GetType()
+        private string GetTypeName()
         {
             switch (ID)
             {
@@ -173,7 +173,7 @@ namespace FrameWork
                 case InHeritState.None:
                     // The AI type must have a constructor that takes (AIInfo, Transform), because
                     // the arguments are passed in that order.
-                    ai = Activator.CreateInstance(Type.GetType(GetType(), throwOnError: true, ignoreCase: true),
+                    ai = Activator.CreateInstance(Type.GetType(GetTypeName(), throwOnError: true, ignoreCase: true),
                         new object[]
                         {
                             this,
@@ -184,7 +184,7 @@ namespace FrameWork
                     // Modify expects an AI created earlier, since ai is dereferenced here without
                     // a null check.
                     ai.UnloadView();
-                    ai = Activator.CreateInstance(Type.GetType(GetType(), throwOnError: true, ignoreCase: true),
+                    ai = Activator.CreateInstance(Type.GetType(GetTypeName(), throwOnError: true, ignoreCase: true),
                         new object[]
                         {
                             this,

@@ -403,13 +403,13 @@ namespace FrameWork
             //获取所有动画
             var allClip = _animator.runtimeAnimatorController.animationClips;
             List<string> animNames = new List<string>();
-            foreach (var VARIABLE in allClip)
+            foreach (var clip in allClip)
             {
                 // Matching is by prefix, so the clips of a type must be named starting with that
                 // type's enum name.
-                if (VARIABLE.name.StartsWith(type.ToString()))
+                if (clip.name.StartsWith(type.ToString()))
                 {
-                    animNames.Add(VARIABLE.name);
+                    animNames.Add(clip.name);
                 }
             }
 

@@ -250,10 +250,10 @@ namespace FrameWork
         {
             ResourceRequest r = Resources.LoadAsync<T>(path);
             yield return r;
-            var object0 = r.asset;
-            if (object0 != null)
+            var asset = r.asset;
+            if (asset != null)
             {
-                callBack(object0 as T, args);
+                callBack(asset as T, args);
                 curCount--;
                 yield break;
             }

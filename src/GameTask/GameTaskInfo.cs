@@ -57,12 +57,7 @@ namespace GameTask
             GameDebug.Log("判断是否跳几点+++参数1:"+ arg1 + "   参数2:" + arg2);
             // arg1 is parsed as the props id. An unknown id yields false instead of throwing.
             PropsModel model = Singleton<BattleController>.Instance.GetCtrl<BattlePropsCtrl>().GetProps(Util.ToInt(arg1));
-            bool b = false;
-            if(model !=null)
-            {
-                b = model.IsTrigger(arg2);
-            }
-            return b;
+            return model != null && model.IsTrigger(arg2);
         }
         public override bool isPreReach()
         {
