@@ -12,7 +12,7 @@ public class Clock {
     /// <summary>
     /// 数据库服务
     /// </summary>
-    private static SqlService<PlayerTimeData> m_sqlServece;
+    private static SqlService<PlayerTimeData> m_sqlService;
 
     /// <summary>
     /// 时间管理字典（缓存）
@@ -22,9 +22,9 @@ public class Clock {
     // 初始化
     public static void Init() {
         // 获取服务
-        m_sqlServece = DataMgr.Instance.GetSqlService<PlayerTimeData>();
+        m_sqlService = DataMgr.Instance.GetSqlService<PlayerTimeData>();
         // 从数据库获取数据
-        var clocks = m_sqlServece.WhereList(null);
+        var clocks = m_sqlService.WhereList(null);
         // Rows whose time is default(DateTime) were reset by Clear() and are skipped, so Get()
         // starts a fresh clock for that id. Two rows with the same timeID would make
         // Dictionary.Add throw.
@@ -76,7 +76,7 @@ public class Clock {
 
     // 更新时间
     public void Write() {
-        m_sqlServece.Update(new Predicate<PlayerTimeData>((PlayerTimeData data) => data.timeID == ID), "time", TimerMgr.Instance.GetNow());
+        m_sqlService.Update(new Predicate<PlayerTimeData>((PlayerTimeData data) => data.timeID == ID), "time", TimerMgr.Instance.GetNow());
         recordTime = TimerMgr.Instance.GetNow();
     }
 
@@ -94,14 +94,14 @@ public class Clock {
 
         clockList.Add(ID,this);
 
-        m_sqlServece.Insert(betData);
+        m_sqlService.Insert(betData);
     }
 
     /// <summary>
     /// 获取ID时间段
     /// </summary>
     /// <returns></returns>
-    public TimeSpan GetDuation() {
+    public TimeSpan GetDuration() {
         // Example: recorded at 10:00 and now 10:05 gives 5 minutes.
         return TimerMgr.Instance.GetNow() - recordTime;
     }
@@ -112,7 +112,7 @@ public class Clock {
     public void Clear() {
         // Writing default(DateTime) marks the row as cleared, and Init skips such rows on the next
         // load.
-        m_sqlServece.Update(new Predicate<PlayerTimeData>((PlayerTimeData data) => data.timeID == ID), "time", new DateTime());
+        m_sqlService.Update(new Predicate<PlayerTimeData>((PlayerTimeData data) => data.timeID == ID), "time", new DateTime());
         clockList.Remove(ID);
     }
 }

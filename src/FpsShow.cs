@@ -70,8 +70,8 @@ public class FpsShow : MonoBehaviour
     private void DrawFps()
     {
         // mLastFps is a long, so "f1" always prints a trailing .0.
-        string lableText = mLastFps.ToString("f1");
-        GUI.Label(mPosition, lableText, mStyle);
+        string labelText = mLastFps.ToString("f1");
+        GUI.Label(mPosition, labelText, mStyle);
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ public class MoveByRouteBase : MAction {
         for (int i = 0; i < pathInfo.Count; i++) {
             
             GameTaskAiPointInfo info = pathInfo[i];
-            var dist = Vector3.Distance(transform.position, info.pos.ToPostion());
+            var dist = Vector3.Distance(transform.position, info.pos.ToPosition());
             if (dist < min) {
                 min = dist;
                 index = i;
@@ -101,7 +101,7 @@ public class MoveByRouteBase : MAction {
         SetAnim();
         flag = false;
         // Passes the current speed instead of setting one, so a speed set elsewhere carries over.
-        AiCtrl.MoveCtrl.MoveTo(pathInfo[moveIndex].pos.ToPostion(), AiCtrl.MoveCtrl.GetCurrentSpeed());
+        AiCtrl.MoveCtrl.MoveTo(pathInfo[moveIndex].pos.ToPosition(), AiCtrl.MoveCtrl.GetCurrentSpeed());
         Debug.Log("speed --------->>>" + AiCtrl.MoveCtrl.GetCurrentSpeed());
     }
 }

@@ -46,7 +46,7 @@ public class SetUI : UIViewBase
         }
         if (music != null) { music.onValueChanged.AddListener(SetMusicValue); }
         if (effect != null) { effect.onValueChanged.AddListener(SetEffectValue); }
-        if (rotate != null) { rotate.onValueChanged.AddListener(SetRotateSoeed); }
+        if (rotate != null) { rotate.onValueChanged.AddListener(SetRotateSpeed); }
         if (backMenu != null) { backMenu.onClick.AddListener(GoToMainPage); }
     }
 
@@ -122,7 +122,7 @@ public class SetUI : UIViewBase
         Singleton<AudioController>.Instance.effectVolume = value * 0.1f;
     }
 
-    private void SetRotateSoeed(float value)
+    private void SetRotateSpeed(float value)
     {
         rotateValue.text= (value * 5).ToString("F0");
         // The role may be null here. The label still updates, but the speed is not stored.

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UmengAndroid : UmengBase
 {
-    public override void EventObject(string everntID, Dictionary<string, string> strMap)
+    public override void EventObject(string eventID, Dictionary<string, string> strMap)
     {
         using (var jc = new AndroidJavaClass("com.android.terror.game.AnalyticsSDK.UmengManager"))
         using (var jo = jc.GetStatic<AndroidJavaObject>("Instance"))
@@ -13,7 +13,7 @@ public class UmengAndroid : UmengBase
 
             // The map is sent as one string, since the Java call takes the event ID and a
             // flattened form.
-            jo.Call("EventObject", everntID, DictToString(strMap));
+            jo.Call("EventObject", eventID, DictToString(strMap));
         }
     }
 

@@ -22,7 +22,7 @@ public class UmengBase
     /// <summary>
     /// The base methods only log and act as no-ops for other platforms.
     /// </summary>
-    public virtual void EventObject(string everntID, Dictionary<string, string> strMap)
+    public virtual void EventObject(string eventID, Dictionary<string, string> strMap)
     {
         GameDebug.Log("UmengBase EventObject---------------------------");
     }

@@ -31,12 +31,12 @@ public class AITests
         AIInfo ghost = Info(0), girl = Info(1);
         Assert.IsType<LadyGhost>(ghost.ai);
         Assert.IsType<LittleGirl>(girl.ai);
-        Assert.Equal(("Knife", 1.5f, 4f, 2f), (ghost.weaponProfebName, ghost.walkSpeed, ghost.runSpeed, ghost.checkTime));
+        Assert.Equal(("Knife", 1.5f, 4f, 2f), (ghost.weaponPrefabName, ghost.walkSpeed, ghost.runSpeed, ghost.checkTime));
         Assert.Equal((1, 0.8f), (girl.IdleType, girl.explorationSpeed));
         Assert.True(new Vector3(0, 180, 0) == ghost.createRotation);
         Assert.Equal(2, ghost.allCreatePoint.Length);
         Assert.Same(Root, ghost.ai.view.transform.parent);
-        Assert.Equal("LittleGirl", girl.ai.AiCtrl.AnimCtrl.GetRuningAC().name);
+        Assert.Equal("LittleGirl", girl.ai.AiCtrl.AnimCtrl.GetRunningAC().name);
         Assert.Equal(BehaviorState.RUNNING, Bt(ghost.ai).CurrentState);
         Assert.Equal(BehaviorState.NONE, Bt(girl.ai).CurrentState);
         Assert.False(girl.ai.view.IsActive());
@@ -55,7 +55,7 @@ public class AITests
         NextNodeGirl.inheritState = state;
 
         girl.ChangeData(NextNodeGirl);
-        AIBase ai = girl.CreatAIBase(Root);
+        AIBase ai = girl.CreateAIBase(Root);
         EngineLoop.Run(0.1f);
 
         Assert.Equal(made, ai != null && ai.view != null && ai.view != old);
@@ -134,7 +134,7 @@ public class AITests
         Assert.Equal("Base.Idle.M_wife_idle02", State(girl.ai));
 
         girl.ChangeData(NextNodeGirl);
-        girl.CreatAIBase(Root);
+        girl.CreateAIBase(Root);
         EngineLoop.Run(0.5f);
         Assert.Equal("Base.Walk.M_wife_walk01", State(girl.ai));
         Assert.InRange(girl.ai.view.transform.position.z, 2.5f, 5.5f);

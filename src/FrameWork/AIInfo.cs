@@ -73,7 +73,7 @@ namespace FrameWork
         public float BlinkDelay { get; set; } //  --闪现延迟(/毫秒)
         public int IdleType { get; set; } //  --idle状态类型  0 循环 1 单次
         public float waitTimeBeforeKill { get; set; } //  --看到尸体后，多久下手
-        public string weaponProfebName { get; set; } //  --武器预制体名
+        public string weaponPrefabName { get; set; } //  --武器预制体名
 
         public void ChangeData(GameTaskAIInfo data)
         {
@@ -89,20 +89,20 @@ namespace FrameWork
             this.subType = data.subType.ToString();
             // The first spawn point is the default one, so creatPoints must hold at least one
             // entry or this indexing throws.
-            this.createPoint = Util.ToPostion(data.creatPoints[0].pos);
+            this.createPoint = Util.ToPosition(data.creatPoints[0].pos);
             // The rotation is read from the same pos value as the position; Util.ToRotation
             // decides which part of it is used.
             this.createRotation = Util.ToRotation(data.creatPoints[0].pos);
             this.patrolPoints = data.patroPoints;
             this.allCreatePoint = GetAllCreatePoint(data);
-            this.allPatrolPoint = GetALLPatrolPoints(data);
+            this.allPatrolPoint = GetAllPatrolPoints(data);
             this.inHeritState = data.inheritState;
             this.isHide = data.isHide;
             this.registerEvent = data.registerEvent;
             // The behaviour tree starts on creation only when behaviorIndex is exactly "1"; any
             // other value leaves it for a later behaviour-tree event.
             this.isActiveBTWhenCreate = data.behaviorIndex == "1";
-            this.weaponProfebName = aiData.WeaponPrefabName;
+            this.weaponPrefabName = aiData.WeaponPrefabName;
             this.RebronDelay = aiData.RebronDelay;
             this.checkTime = aiData.checkTime;
             this.IdleType = aiData.IdleType;
@@ -122,7 +122,7 @@ namespace FrameWork
             Vector3[] points = new Vector3[data.creatPoints.Count];
             for (int i = 0; i < data.creatPoints.Count; i++)
             {
-                points[i] = Util.ToPostion(data.creatPoints[i].pos);
+                points[i] = Util.ToPosition(data.creatPoints[i].pos);
             }
 
             return points;
@@ -131,12 +131,12 @@ namespace FrameWork
         /// <summary>
         /// Converts every patrol point to a Vector3, in list order.
         /// </summary>
-        private Vector3[] GetALLPatrolPoints(GameTaskAIInfo data)
+        private Vector3[] GetAllPatrolPoints(GameTaskAIInfo data)
         {
             Vector3[] points = new Vector3[data.patroPoints.Count];
             for (int i = 0; i < data.patroPoints.Count; i++)
             {
-                points[i] = Util.ToPostion(data.patroPoints[i].pos);
+                points[i] = Util.ToPosition(data.patroPoints[i].pos);
             }
 
             return points;
@@ -158,7 +158,7 @@ namespace FrameWork
 
             GameDebug.LogError("AI子类型配置错误");
             // An unmapped model falls through to an empty name, and Type.GetType with throwOnError
-            // then throws in CreatAIBase.
+            // then throws in CreateAIBase.
             return "";
         }
 
@@ -166,7 +166,7 @@ namespace FrameWork
         /// Creates, replaces or removes the AI according to inHeritState, then subscribes to prop
         /// events; Delete returns before subscribing.
         /// </summary>
-        public AIBase CreatAIBase(Transform parent)
+        public AIBase CreateAIBase(Transform parent)
         {
             switch (inHeritState)
             {

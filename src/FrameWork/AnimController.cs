@@ -24,7 +24,7 @@ namespace FrameWork
 
         public event Action<AIAnimType> OnAnimBegin;
 
-        private Dictionary<string, float> animLenthDic;
+        private Dictionary<string, float> animLengthDic;
         private AIAnimType currentAnimName;
         private string nextAnimFullName = "";
         public string IsPlayingAnimFullName { get; protected set; } = "";
@@ -32,7 +32,7 @@ namespace FrameWork
         public AnimController(AIBase owner)
         {
             _owner = owner;
-            animLenthDic = new Dictionary<string, float>();
+            animLengthDic = new Dictionary<string, float>();
             Init();
         }
 
@@ -451,7 +451,7 @@ namespace FrameWork
         /// 获取当前正在运行的AC
         /// </summary>
         /// <returns></returns>
-        public RuntimeAnimatorController GetRuningAC()
+        public RuntimeAnimatorController GetRunningAC()
         {
             return _animator.runtimeAnimatorController;
         }
@@ -463,9 +463,9 @@ namespace FrameWork
         /// <returns></returns>
         public float GetLengthByName(string fullName)
         {
-            if (animLenthDic.ContainsKey(fullName))
+            if (animLengthDic.ContainsKey(fullName))
             {
-                return animLenthDic[fullName];
+                return animLengthDic[fullName];
             }
 
             string[] arr = fullName.Split('.');
@@ -476,9 +476,9 @@ namespace FrameWork
                 if (clip.name.Equals(arr[arr.Length - 1]))
                 {
                     t = clip.length;
-                    if (!animLenthDic.ContainsKey(fullName))
+                    if (!animLengthDic.ContainsKey(fullName))
                     {
-                        animLenthDic.Add(fullName, t);
+                        animLengthDic.Add(fullName, t);
                         GameDebug.Log("动画： " + fullName + " 时长：" + t);
                         return t;
                     }

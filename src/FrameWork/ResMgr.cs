@@ -136,7 +136,7 @@ namespace FrameWork
             }
             return null;
         }
-        public void RmoveAsset(string assetName)
+        public void RemoveAsset(string assetName)
         {
             if (AssetDic.ContainsKey(assetName))
             {

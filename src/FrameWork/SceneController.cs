@@ -12,11 +12,11 @@ namespace FrameWork
         public AsyncLoadProcess Init(AsyncLoadProcess process)
         {
             process.IsDone = false;
-            CreatScene(process);
+            CreateScene(process);
             return process;
         }
 
-        private void CreatScene(AsyncLoadProcess process)
+        private void CreateScene(AsyncLoadProcess process)
         {
             // Starts at 1, so the enum member with value 0 gets no GameScene; this assumes members
             // are numbered 0 to n-1.

@@ -41,9 +41,9 @@ namespace FrameWork
         /// <summary>
         /// Returns this so calls can be chained; each call adds another listener.
         /// </summary>
-        public SceneLoad OnComplete(System.Action Methord)
+        public SceneLoad OnComplete(System.Action method)
         {
-            m_onComplete += Methord;
+            m_onComplete += method;
             return this;
         }
         void Dispose()

@@ -117,13 +117,13 @@ namespace FrameWork
                     view.Hide();
                     break;
                 case AIActionID.Blink:
-                    view.Blink(arg1.ToPostion());
+                    view.Blink(arg1.ToPosition());
                     break;
                 case AIActionID.BlinkFaraway:
                     view.BlinkFaraway();
                     break;
                 case AIActionID.ExceptionPosition:
-                    AiCtrl.FightingCtrl.ExceptionPosition = arg1.ToPostion();
+                    AiCtrl.FightingCtrl.ExceptionPosition = arg1.ToPosition();
                     break;
                 default:
                     GameDebug.LogError("未知的AI行为ID：" + id);

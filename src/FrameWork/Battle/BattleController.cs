@@ -56,13 +56,13 @@ namespace FrameWork.Battle
         {
             battleRoot = new GameObject("BattleRoot");
             Role role = UnityEngine.Object.Instantiate(Resources.Load<Role>("Role/Player"), battleRoot.transform);
-            role.transform.position = mission.playerPos.ToPostion();
+            role.transform.position = mission.playerPos.ToPosition();
             Player.player.role = role;
 
             BattlePropsCtrl propsCtrl = GetCtrl<BattlePropsCtrl>();
             foreach (GamePropsData_1 data in mission.props)
             {
-                propsCtrl.CreatProps(data, battleRoot.transform);
+                propsCtrl.CreateProps(data, battleRoot.transform);
             }
 
             UmengBase.GetInstance().StartLevel(mission.missionID.ToString());
@@ -87,7 +87,7 @@ namespace FrameWork.Battle
                     aiList.Add(info);
                 }
                 info.ChangeData(data);
-                info.CreatAIBase(battleRoot.transform);
+                info.CreateAIBase(battleRoot.transform);
             }
 
             tasks.Clear();
@@ -210,7 +210,7 @@ namespace FrameWork.Battle
     {
         public List<PropsModel> propsList = new List<PropsModel>();
 
-        public void CreatProps(GamePropsData_1 data, Transform parent)
+        public void CreateProps(GamePropsData_1 data, Transform parent)
         {
             PropsModel model = new PropsModel(propsList.Count);
             model.info = new PropsInfoItem(data);
@@ -223,7 +223,7 @@ namespace FrameWork.Battle
                     return;
                 }
                 PropsView view = UnityEngine.Object.Instantiate(prefab, parent);
-                view.transform.position = data.pos.ToPostion();
+                view.transform.position = data.pos.ToPosition();
                 view.model = model;
                 model.view = view;
                 EventCenter.Dispatch<PropsModel>("Event_PropsCreat", model);

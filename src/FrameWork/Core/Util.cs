@@ -9,7 +9,7 @@ namespace FrameWork
         /// <summary>
         /// "x,y,z" 或 "x,y,z,rx,ry,rz"：前三个数是位置
         /// </summary>
-        public static Vector3 ToPostion(this string value)
+        public static Vector3 ToPosition(this string value)
         {
             float[] v = ToFloats(value);
             return new Vector3(v[0], v[1], v[2]);

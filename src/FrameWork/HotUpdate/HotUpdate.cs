@@ -128,7 +128,7 @@ namespace FrameWork.HotUpdate
         {
             foreach (string assetName in cachedNames)
             {
-                Singleton<ResMgr>.Instance.RmoveAsset(assetName);
+                Singleton<ResMgr>.Instance.RemoveAsset(assetName);
             }
             cachedNames.Clear();
             if (bundle != null)

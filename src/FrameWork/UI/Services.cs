@@ -90,7 +90,7 @@ namespace FrameWork
         {
             get
             {
-                TimeSpan span = Clock.Get("PlayTime").GetDuation();
+                TimeSpan span = Clock.Get("PlayTime").GetDuration();
                 return string.Format("{0}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds);
             }
         }
