@@ -89,7 +89,7 @@ public class FpsShow : MonoBehaviour
         }
         if ((currentTime - mLastFrameTime) >= 1000)
         {
-            mLastFps = (long)(mFrameCount * 1.0f /((currentTime - mLastFrameTime) /1000f));
+            mLastFps = (long)(mFrameCount /((currentTime - mLastFrameTime) /1000f));
             mFrameCount = 0;
             mLastFrameTime = currentTime;
         }

@@ -69,17 +69,17 @@ public class ImageQualityToggle : MonoBehaviour
 
     private void RefreshToggleLowState(bool state)
     {
-        toggleLow.GetComponent<Toggle>().isOn = state;
+        toggleLow.isOn = state;
     }
 
     private void RefreshToggleMidState(bool state)
     {
-        toggleMid.GetComponent<Toggle>().isOn = state;
+        toggleMid.isOn = state;
     }
 
     private void RefreshToggleHighState(bool state)
     {
-        toggleHigh.GetComponent<Toggle>().isOn = state;
+        toggleHigh.isOn = state;
     }
 
     public void Refresh()

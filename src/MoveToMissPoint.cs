@@ -26,7 +26,6 @@ public class MoveToMissPoint : MAction {
         if (AiCtrl.MoveCtrl.IsMoveEnd()) {
             // 关门
             if (Player.player.role.room != null) {
-                var door = Player.player.role.room.GetNearestDoor(ActionOwner);
                 // On arrival, if the player is in a room, that room's OpenDoor runs. Success
                 // follows in the same update.
                 Player.player.role.room.OpenDoor();

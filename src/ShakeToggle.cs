@@ -47,12 +47,12 @@ public class ShakeToggle : MonoBehaviour
 
     void RefreshToggleOnState(bool state)
     {
-        on.GetComponent<Toggle>().isOn = state;
+        on.isOn = state;
     }
 
     void RefreshToggleOffState(bool state)
     {
-        off.GetComponent<Toggle>().isOn = state;
+        off.isOn = state;
     }
 
     public void Refresh()

@@ -9,7 +9,7 @@ public class UmengAndroid : UmengBase
         using (var jc = new AndroidJavaClass("com.android.terror.game.AnalyticsSDK.UmengManager"))
         using (var jo = jc.GetStatic<AndroidJavaObject>("Instance"))
         {
-            GameDebug.Log(string.Format("UmengAndroid  EventObject  1111111"));
+            GameDebug.Log("UmengAndroid  EventObject  1111111");
 
             // The map is sent as one string, since the Java call takes the event ID and a
             // flattened form.

@@ -27,7 +27,7 @@ namespace FrameWork
 
         [Header("死亡布偶控制器")] public RootMotion.Dynamics.PuppetMaster Puppet;
 
-        [Header("渲染齿轮")] public SkinnedMeshRenderer Render;
+        [Header("渲染器")] public SkinnedMeshRenderer Render;
 
         [Header("走路音效")] public AudioClip WalkAC;
 
@@ -107,7 +107,7 @@ namespace FrameWork
             // raised from 0 elsewhere.
             if (parent is LadyGhost)
             {
-                Render.GetComponent<SkinnedMeshRenderer>().material.SetFloat("_Alpha", 0f);
+                Render.material.SetFloat("_Alpha", 0f);
             }
 
             gameObject.SetActive(true);

@@ -59,7 +59,7 @@ namespace SDK
             {
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("Instance"))
                 {
-                    GameDebug.Log(string.Format("AdSDKAndroid  ShowInterstitialAd 播放插屏"));
+                    GameDebug.Log("AdSDKAndroid  ShowInterstitialAd 播放插屏");
                     // Nothing is returned from Java here.
                     jo.Call("ShowInterstitialAd", adScene.ToString());
                 }
@@ -77,7 +77,7 @@ namespace SDK
             {
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("Instance"))
                 {
-                    GameDebug.Log(string.Format("AdSDKAndroid  ShowRewardAd 播放视频"));
+                    GameDebug.Log("AdSDKAndroid  ShowRewardAd 播放视频");
                     jo.Call("ShowRewardAd", adScene.ToString());
                 }
             }
