@@ -46,23 +46,23 @@ public class ADTVProp : PropsView
     /// <summary>
     /// The renderer needs at least two materials, since slots 0 and 1 are written.
     /// </summary>
-    void ADCache(bool b)
+    void ADCache(bool cached)
     {
-        hasAd = b;
-        if (b && openTv && showAD)
+        hasAd = cached;
+        if (cached && openTv && showAD)
         {
-            Material[] mas = tvRender.materials;
-            mas[0] = tvCloseMat;
-            mas[1] = tvOpenMat;
-            tvRender.materials = mas;
+            Material[] materials = tvRender.materials;
+            materials[0] = tvCloseMat;
+            materials[1] = tvOpenMat;
+            tvRender.materials = materials;
         }
         else
         {
 
-            Material[] mas = tvRender.materials;
-            mas[0] = tvCloseMat;
-            mas[1] = tvCloseMat;
-            tvRender.materials = mas;
+            Material[] materials = tvRender.materials;
+            materials[0] = tvCloseMat;
+            materials[1] = tvCloseMat;
+            tvRender.materials = materials;
         }
 
     }
@@ -122,10 +122,10 @@ public class ADTVProp : PropsView
         // Reward is registered before the ad plays and removes itself on the first callback, so
         // one ad gives one reward.
         UACommunication.Instance.AddReward(Reward);
-        Material[] mas = tvRender.materials;
-        mas[0] = tvCloseMat;
-        mas[1] = tvCloseMat;
-        tvRender.materials = mas;
+        Material[] materials = tvRender.materials;
+        materials[0] = tvCloseMat;
+        materials[1] = tvCloseMat;
+        tvRender.materials = materials;
         SDKMessage.GetInstance().MyAdSDKBase.PlayRewardAd(E_AdScene.TV);
     }
 

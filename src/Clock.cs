@@ -69,9 +69,9 @@ public class Clock {
     public string ID { get; }
     public DateTime recordTime { get; private set; }
 
-    private Clock(PlayerTimeData date) {
-        ID = date.timeID;
-        recordTime = date.time;
+    private Clock(PlayerTimeData data) {
+        ID = data.timeID;
+        recordTime = data.time;
     }
 
     // 更新时间
@@ -87,14 +87,14 @@ public class Clock {
         if (clockList.ContainsKey(ID)) {
             return;
         }
-        PlayerTimeData betData = new PlayerTimeData() { 
+        PlayerTimeData timeData = new PlayerTimeData() { 
             timeID= ID,
             time= TimerMgr.Instance.GetNow() 
         };
 
         clockList.Add(ID,this);
 
-        m_sqlService.Insert(betData);
+        m_sqlService.Insert(timeData);
     }
 
     /// <summary>
