@@ -159,16 +159,16 @@ public class ADTVProp : PropsView
             int tipType = enough ? 906 : 905;
             int count = enough ? 1 : 0;
 
-            // Prop 339 already in the backpack is stacked; otherwise a new bottle prop is made and
+            // A YaoPing02 bottle already in the backpack is stacked; otherwise a new bottle prop is made and
             // taken first.
-            if (Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().GetProp(339))
+            if (Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().GetProp((int)PropsName.YaoPing02))
             {
                
 
-                Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().AddProp(339);
+                Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().AddProp((int)PropsName.YaoPing02);
                 if (enough)
                 {
-                    Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().AddProp(339);                
+                    Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().AddProp((int)PropsName.YaoPing02);                
 
                 }
             }
@@ -209,7 +209,7 @@ public class ADTVProp : PropsView
                     // callback.
                     if (enough)
                     {
-                        Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().AddProp(339);
+                        Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().AddProp((int)PropsName.YaoPing02);
 
                     }
     
