@@ -159,8 +159,8 @@ public class ADTVProp : PropsView
             int tipType = enough ? 906 : 905;
             int count = enough ? 1 : 0;
 
-            // A YaoPing02 bottle already in the backpack is stacked; otherwise a new bottle prop is made and
-            // taken first.
+            // A YaoPing02 bottle already in the backpack is stacked; otherwise a new bottle prop is
+            // made and taken first.
             if (Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().GetProp((int)PropsName.YaoPing02))
             {
                
